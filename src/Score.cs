@@ -8,7 +8,6 @@ public class Score : MonoBehaviour
 
     void Update()
     {
-        // Writes the same constant every frame, so the label never changes with player position.
-        scoreText.text = (1).ToString();
+        scoreText.text = player.position.z.ToString("0");
     }
 }

@@ -24,7 +24,6 @@ public class Swipe : MonoBehaviour
             Reset();
         }
 
-        // Swipe detection runs only while a touch exists; mouse drags set tap but never a swipe.
         if (Input.touches.Length != 0)
         {
             Debug.Log("Up up up!");
@@ -39,37 +38,37 @@ public class Swipe : MonoBehaviour
                 isDragging = false;
                 Reset();
             }
-            // Delta is recomputed from the start point each frame rather than accumulated.
-            swipeDelta = Vector2.zero;
-            if (isDragging)
+        }
+        // Delta is recomputed from the start point each frame rather than accumulated.
+        swipeDelta = Vector2.zero;
+        if (isDragging)
+        {
+            if (Input.touches.Length != 0)
             {
-                if (Input.touches.Length != 0)
-                {
-                    swipeDelta = Input.touches[0].position - startTouch;
-                }
-                else if (Input.GetMouseButton(0))
-                {
-                    swipeDelta = (Vector2)Input.mousePosition - startTouch;
-                }
+                swipeDelta = Input.touches[0].position - startTouch;
             }
-            // A drag longer than 125 pixels counts as a swipe; only the vertical sign picks its
-            // direction.
-            if (swipeDelta.magnitude > 125)
+            else if (Input.GetMouseButton(0))
             {
-                //which dir?
-                float y = swipeDelta.y;
-                if (y < 0)
-                {
-                    swipeDown = true;
-                }
-                else
-                {
-                    swipeUp = true;
-                    Debug.Log("Up up up!");
-                }
-                // Resetting after a swipe stops one drag from firing again on later frames.
-                Reset();
+                swipeDelta = (Vector2)Input.mousePosition - startTouch;
             }
+        }
+        // A drag longer than 125 pixels counts as a swipe; only the vertical sign picks its
+        // direction.
+        if (swipeDelta.magnitude > 125)
+        {
+            //which dir?
+            float y = swipeDelta.y;
+            if (y < 0)
+            {
+                swipeDown = true;
+            }
+            else
+            {
+                swipeUp = true;
+                Debug.Log("Up up up!");
+            }
+            // Resetting after a swipe stops one drag from firing again on later frames.
+            Reset();
         }
     }
     /// <summary>

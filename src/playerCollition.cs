@@ -24,6 +24,7 @@ public class playerCollition : MonoBehaviour
         if (c.collider.tag == "obstacle")
         {
             anim.SetBool("isDead", true);
+            isDead = true;
             // Turning off movement stops forward force, steering and the fall check.
             movement.enabled = false;
             FindObjectOfType<GameManager>().EndGame();
