@@ -75,7 +75,6 @@ public static class Host
     static void Obstacle(float z, float halfWidth, float bottom, float top)
     {
         var o = new GameObject { tag = "obstacle" };
-        o.transform.position = new Vector3(0, bottom, z);
         obstacles.Add((o.AddComponent<Collider>(), z, halfWidth, bottom, top));
     }
 
@@ -142,6 +141,7 @@ public static class Host
                 return;
             }
         }
-        if (before.z < 3000 && p.z >= 3000) end.SendMessage("OnTriggerEnter", capsule);
+        float endZ = end.transform.position.z;
+        if (before.z < endZ && p.z >= endZ) end.SendMessage("OnTriggerEnter", capsule);
     }
 }
