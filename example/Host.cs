@@ -126,7 +126,7 @@ public static class Host
         if (p.y < 0 && p.y > -0.5f && Mathf.Abs(p.x) <= 7.5f)
         {
             rb.position = new Vector3(p.x, 0, p.z);
-            rb.velocity.y = 0;
+            rb.velocity.y = Math.Max(rb.velocity.y, 0);
             if (before.y > 0) player.SendMessage("OnCollisionEnter", new Collision { collider = road });
         }
         var capsule = player.GetComponent<CapsuleCollider>();

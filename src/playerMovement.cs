@@ -54,6 +54,59 @@ public class playerMovement : MonoBehaviour
         // Forward force applies every fixed step, so the player speeds up until drag or collisions
         // hold it back.
         rb.AddForce(0f, 0f, forwardForce);
+
+        if (Input.GetKey("d"))
+        {
+            rb.AddForce(sideForce, 0f, 0f);
+        }
+
+        if (Input.GetKey("a"))
+        {
+            rb.AddForce(-sideForce, 0f, 0f);
+        }
+
+        if (Input.GetKey(KeyCode.Escape))
+        {
+            Application.Quit();
+        }
+
+        // GetKey repeats while held, but isGrounded allows one jump until the next collision.
+        if (Input.GetKey("w") && isGrounded) 
+        {
+            anim.SetBool("isJump", true);
+            isGrounded = false;
+            rb.AddForce(0f, upForce, 0f);
+        }
+
+        if (Input.GetKey("s"))
+        {
+            // Holding s keeps resetting the counter, so the slide lasts while held plus 70 steps.
+            c = 70;
+            anim.SetBool("isSlide", true);
+            col_size.height = 0.45f;
+            col_size.center = new Vector3(0f, 0.2f, 0f);
+            if (!isGrounded)
+            {
+                rb.AddForce(0f, -downForce, 0f);
+            }
+        }
+        else if (c == 0)
+        {
+            col_size.height = 1.5f;
+            col_size.center = new Vector3(0f, 0.5f, 0f);
+        }
+
+        // Dropping below -0.5 counts as falling off and ends the run; it is checked every fixed
+        // step.
+        if (rb.position.y < -.5f)
+        {
+            FindObjectOfType<GameManager>().EndGame();
+        }
+    }
+
+    // Touch phases hold for one frame, so they are read every frame, not only on fixed steps.
+    void Update()
+    {
         if (Input.touchCount == 1) // user is touching the screen with a single touch
         {
             Touch touch = Input.GetTouch(0); // get the touch
@@ -104,54 +157,6 @@ public class playerMovement : MonoBehaviour
                     }
                 }
             }
-        }
-
-        if (Input.GetKey("d"))
-        {
-            rb.AddForce(sideForce, 0f, 0f);
-        }
-
-        if (Input.GetKey("a"))
-        {
-            rb.AddForce(-sideForce, 0f, 0f);
-        }
-
-        if (Input.GetKey(KeyCode.Escape))
-        {
-            Application.Quit();
-        }
-
-        // GetKey repeats while held, but isGrounded allows one jump until the next collision.
-        if (Input.GetKey("w") && isGrounded) 
-        {
-            anim.SetBool("isJump", true);
-            isGrounded = false;
-            rb.AddForce(0f, upForce, 0f);
-        }
-
-        if (Input.GetKey("s"))
-        {
-            // Holding s keeps resetting the counter, so the slide lasts while held plus 70 steps.
-            c = 70;
-            anim.SetBool("isSlide", true);
-            col_size.height = 0.45f;
-            col_size.center = new Vector3(0f, 0.2f, 0f);
-            if (!isGrounded)
-            {
-                rb.AddForce(0f, -downForce, 0f);
-            }
-        }
-        else if (c == 0)
-        {
-            col_size.height = 1.5f;
-            col_size.center = new Vector3(0f, 0.5f, 0f);
-        }
-
-        // Dropping below -0.5 counts as falling off and ends the run; it is checked every fixed
-        // step.
-        if (rb.position.y < -.5f)
-        {
-            FindObjectOfType<GameManager>().EndGame();
         }
     }
 

@@ -176,13 +176,14 @@ namespace UnityEngine
     {
         public static float time;
         public static bool quit;
+        public static bool fixedStep = true; // false: frames fall between fixed steps
         public static System.Action<int> buildScene;
         public static List<GameObject> objects = new();
         internal static List<(float due, MonoBehaviour script, string method)> invokes = new();
 
         internal static List<T> All<T>() => objects.SelectMany(o => o.components).OfType<T>().ToList();
 
-        // One frame: Start on new scripts, FixedUpdate, one physics step, Update, due Invoke calls.
+        // One frame: Start on new scripts, FixedUpdate and one physics step if fixedStep, Update, due Invoke calls.
         public static void Step()
         {
             foreach (var s in All<MonoBehaviour>().Where(s => !s.started))
@@ -190,8 +191,8 @@ namespace UnityEngine
                 s.started = true;
                 s.Call("Start");
             }
-            foreach (var s in All<MonoBehaviour>().Where(s => s.enabled)) s.Call("FixedUpdate");
-            foreach (var rb in All<Rigidbody>())
+            if (fixedStep) foreach (var s in All<MonoBehaviour>().Where(s => s.enabled)) s.Call("FixedUpdate");
+            if (fixedStep) foreach (var rb in All<Rigidbody>())
             {
                 rb.velocity.y -= 9.81f * Time.deltaTime;
                 rb.position += rb.velocity * Time.deltaTime;

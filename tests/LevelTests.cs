@@ -86,11 +86,16 @@ public class LevelTests
     {
         foreach (var (y, jump, slide) in new[] { (560, true, false), (440, false, true), (450, false, false) })
         {
-            Begin("touch:began:960,500", $"touch:ended:960,{y}");
-            Assert.Equal(jump, Anim.GetBool("isJump"));
+            Begin("touch:began:960,500", $"touch:ended:960,{y}", "");
+            Assert.Equal(jump, Anim.GetBool("isJump") && Player.y > 0);
             Assert.Equal(slide, Anim.GetBool("isSlide"));
             Assert.Equal(slide ? 0.45f : 1.5f, Height);
         }
+        Engine.fixedStep = false;
+        Begin("touch:began:960,500", "touch:ended:960,560");
+        Engine.fixedStep = true;
+        Run("");
+        Assert.True(Player.y > 0);
     }
 
     [Fact]
