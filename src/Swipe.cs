@@ -57,8 +57,7 @@ public class Swipe : MonoBehaviour
         if (swipeDelta.magnitude > 125)
         {
             //which dir?
-            float y = swipeDelta.y;
-            if (y < 0)
+            if (swipeDelta.y < 0)
             {
                 swipeDown = true;
             }
