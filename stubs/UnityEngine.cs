@@ -191,11 +191,14 @@ namespace UnityEngine
                 s.started = true;
                 s.Call("Start");
             }
-            if (fixedStep) foreach (var s in All<MonoBehaviour>().Where(s => s.enabled)) s.Call("FixedUpdate");
-            if (fixedStep) foreach (var rb in All<Rigidbody>())
+            if (fixedStep)
             {
-                rb.velocity.y -= 9.81f * Time.deltaTime;
-                rb.position += rb.velocity * Time.deltaTime;
+                foreach (var s in All<MonoBehaviour>().Where(s => s.enabled)) s.Call("FixedUpdate");
+                foreach (var rb in All<Rigidbody>())
+                {
+                    rb.velocity.y -= 9.81f * Time.deltaTime;
+                    rb.position += rb.velocity * Time.deltaTime;
+                }
             }
             foreach (var s in All<MonoBehaviour>().Where(s => s.enabled)) s.Call("Update");
             time += Time.deltaTime;
